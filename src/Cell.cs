@@ -167,6 +167,11 @@ public class Cell : MonoBehaviour
 
         var queue = bees.Find("QueenBee").GetComponent<CellQueen>();
 
+        if (queue != null)
+        {
+            beeWorked |= queue.DoEnemyJob();
+        }
+
         var defender = bees.Find("DefenderBee").GetComponent<CellDefender>();
 
         if (defender != null)
@@ -358,11 +363,11 @@ public class Cell : MonoBehaviour
 
         if(currentLife == CellLife.OFF)
         {
-            gameObject.SetActive(false);
+            GetComponent<SpriteRenderer>().enabled = false;
         }
         else
         {
-            gameObject.SetActive(true);
+            GetComponent<SpriteRenderer>().enabled = true;
         }
 
         switch (status)

@@ -120,6 +120,7 @@ public class CellBuilder : MonoBehaviour
                 {
                     bstatus = BuilderStatus.BUILDING1;
                     ShowBee();
+                    cc.ActivateCell();
                     break;
                 }
 

@@ -121,11 +121,10 @@ public class Hornet : MonoBehaviour
                 }
                 else
                 {
-                    // The status changes at once, but ARRIVED's entry step waits for the next
-                    // turn, because isFirst is still false.
                     isReady = true;
                     status = HornetStatus.ARRIVED;
                     nextstatus = status;   
+                    isFirst = true;
                 } 
             break;
 
