@@ -78,7 +78,7 @@ public static class Commands
         }
         catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
         {
-            Console.WriteLine(e is IndexOutOfRangeException ? "too few words: " + line : e.Message);
+            Console.WriteLine(e is IndexOutOfRangeException ? "cannot run: " + line : e.Message);
         }
     }
 
