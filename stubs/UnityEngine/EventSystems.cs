@@ -59,9 +59,7 @@ namespace UnityEngine.EventSystems
             Camera camera = Camera.main;
             if (camera == null || camera.GetComponent<Physics2DRaycaster>() == null)
                 return null;
-            return Physics2D.GetRayIntersectionAll(camera.ScreenPointToRay(Input.mousePosition), Mathf.Infinity)
-                .Select(hit => hit.collider.gameObject)
-                .FirstOrDefault(go => go.GetComponent<T>() != null);
+            return Engine.UnderMouse(camera).FirstOrDefault(go => go.GetComponent<T>() != null);
         }
     }
 }

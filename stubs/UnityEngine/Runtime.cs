@@ -95,12 +95,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
 
-            GameObject under = null;
-            if (Camera.main != null)
-            {
-                RaycastHit2D[] hits = Physics2D.GetRayIntersectionAll(Camera.main.ScreenPointToRay(Input.mousePosition), Mathf.Infinity);
-                under = hits.Length > 0 ? hits[0].collider.gameObject : null;
-            }
+            GameObject under = UnderMouse(Camera.main).FirstOrDefault();
             if (under != mUnderMouse)
             {
                 if (mUnderMouse != null) SendMessage(mUnderMouse, "OnMouseExit");
@@ -120,6 +115,15 @@ namespace UnityEngine
             }
 
             Array.Clear(Input.down);
+        }
+
+        /// <summary>The objects whose colliders the camera sees under the mouse, nearest first.</summary>
+        internal static IEnumerable<GameObject> UnderMouse(Camera camera)
+        {
+            if (camera == null)
+                return Enumerable.Empty<GameObject>();
+            return Physics2D.GetRayIntersectionAll(camera.ScreenPointToRay(Input.mousePosition), Mathf.Infinity)
+                .Select(hit => hit.collider.gameObject);
         }
 
         static List<MonoBehaviour> Scripts()
