@@ -1,13 +1,7 @@
 using System;
-using UnityEngine;
 
 // dotnet run --project example [-- SEED]: builds the scene, runs one frame, then one command a line.
-Scene.Build();
-if (args.Length > 0)
-{
-    UnityEngine.Random.InitState(int.Parse(args[0]));
-}
-Engine.Frame();
+Scene.Start(args.Length > 0 ? int.Parse(args[0]) : null);
 
 string line;
 while ((line = Console.ReadLine()) != null)

@@ -18,6 +18,17 @@ public static class Scene
 
     static readonly string[] BeeNames = { "QueenBee", "DefenderBee", "GuardianBee", "FixerBee", "BuilderBee" };
 
+    /// <summary>The start: builds the scene, seeds Random when a seed is given, then runs one frame.</summary>
+    public static void Start(int? seed)
+    {
+        Build();
+        if (seed != null)
+        {
+            Random.InitState(seed.Value);
+        }
+        Engine.Frame();
+    }
+
     public static void Build()
     {
         Engine.Clear();

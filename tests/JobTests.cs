@@ -12,9 +12,7 @@ public abstract class Play
     // Seed 2 deals Build2, Defend2, Repair2, Repair1 and its first New Turn launches hornet4 of cell_1_0.
     protected static void Start(int seed)
     {
-        Scene.Build();
-        UnityEngine.Random.InitState(seed);
-        Engine.Frame();
+        Scene.Start(seed);
     }
 
     /// <summary>Runs the commands and returns what they printed.</summary>
