@@ -396,6 +396,7 @@ public class Cell : MonoBehaviour
             case CellTurn.NEWTURN:
                 {
                     trigger_NewTurn();
+                    turn = CellTurn.WAIT_SYNCHRO;
 
                     break;
                 }

@@ -69,7 +69,7 @@ public class Deck : MonoBehaviour
     {
         Component cardGO = CardsSlot[slotNo];
         cardGO.transform.parent = MasterDeckGO.transform;
-        cardGO.transform.localPosition = MasterDeckGO.transform.localPosition;
+        cardGO.transform.position = MasterDeckGO.transform.position;
 
         FreeSlot(slotNo);
     }

@@ -32,7 +32,7 @@ public class DragDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 objPos = mainCamera.ScreenToWorldPoint(eventData.position);
+        Vector3 objPos = mainCamera.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, zAxis)) + clickOffset;
         objPos.z = zAxis;
         transform.position = objPos;
     }

@@ -26,6 +26,11 @@ public class GameSystem : MonoBehaviour
     public void GetNewAttacker()
     {
         Cell randomCell = GetRandomCell();
+        if (randomCell == null)
+        {
+            return;
+        }
+
         Hornet randomHornet = GetRandomHornets(randomCell);
 
         if (randomHornet != null)
@@ -50,6 +55,11 @@ public class GameSystem : MonoBehaviour
             {
                 options.Add(cell);
             }
+        }
+
+        if (options.Count == 0)
+        {
+            return null;
         }
 
         var option = Random.Range(0, options.Count);

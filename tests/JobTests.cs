@@ -191,6 +191,16 @@ public class JobTests : Play
         Assert.Equal(CellQueen.QueenStatus.WAIT, Get<CellQueen>("cell_1_0/bees/QueenBee").qstatus);
         Assert.Equal(CellFixer.FixHoneyStatus.FIXHONEY3, Get<CellFixer>("cell_0_0/bees/FixerBee").fstatus);
         Assert.Equal(1, Deck.CardsSlot[1].slotId);
+
+        // Once raids have destroyed every cell, a New Turn still deals.
+        Start(2);
+        Run("drag Slot2 cell_0_0", "click cell_0_0 2");
+        foreach (string cell in new[] { "cell_0_0", "cell_0_1", "cell_1_0", "cell_2_0", "cell_2_1" })
+        {
+            Run("click " + cell + " 2", "click " + cell + " 2");
+        }
+        Run("press NewTurn");
+        Assert.Equal(2, Deck.CardsSlot[2].slotId);
     }
 
     [Fact]
@@ -268,5 +278,11 @@ public class JobTests : Play
         Assert.Equal(Cell.CellTurn.WAIT_SYNCHRO, cell.turn);
         Run("frames 2");
         Assert.Equal(Cell.CellTurn.IDLE, cell.turn);
+
+        // Set while a hornet is in flight, the turn runs once and waits for it.
+        Start(2);
+        Run("press NewTurn", "frames 30", "press NewTurn", "frames 3", "set cell_1_0 turn NEWTURN", "frames 5");
+        Assert.Equal(CellQueen.QueenStatus.WAIT, Get<CellQueen>("cell_1_0/bees/QueenBee").qstatus);
+        Assert.Equal(Cell.CellTurn.WAIT_SYNCHRO, Get<Cell>("cell_1_0").turn);
     }
 }
