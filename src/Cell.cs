@@ -107,11 +107,11 @@ public class Cell : MonoBehaviour
 
         if (debugBee == DebugBeeHelper.QUEEN)
         {
-            var queue = bees.Find("QueenBee").GetComponent<CellQueen>();
+            var queen = bees.Find("QueenBee").GetComponent<CellQueen>();
 
-            if (queue != null)
+            if (queen != null)
             {
-                beeWorked |= queue.DoCardJob();
+                beeWorked |= queen.DoCardJob();
             }
         }
 
@@ -165,11 +165,11 @@ public class Cell : MonoBehaviour
 
         var bees = this.transform.Find("bees");
 
-        var queue = bees.Find("QueenBee").GetComponent<CellQueen>();
+        var queen = bees.Find("QueenBee").GetComponent<CellQueen>();
 
-        if (queue != null)
+        if (queen != null)
         {
-            beeWorked |= queue.DoEnemyJob();
+            beeWorked |= queen.DoEnemyJob();
         }
 
         var defender = bees.Find("DefenderBee").GetComponent<CellDefender>();
@@ -418,9 +418,9 @@ public class Cell : MonoBehaviour
 
     }
 
-    public void trigger_GoHornets(int bee)
+    public void trigger_GoHornets(int index)
     {
-        mHornets[bee].Go();
+        mHornets[index].Go();
     }
 
     public bool AllHornetsReady()
