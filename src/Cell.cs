@@ -250,44 +250,44 @@ public class Cell : MonoBehaviour
 
     public List<int> GetTriggerableHornets()
     {
-        int row = (this.col);
-        int col = (this.row);
+        int x = this.col;
+        int y = this.row;
         List<int> result = new List<int>();
 
-        if ((col % 2) != 0)
+        if ((y % 2) != 0)
         {
             // LEFT
-            if ((row > 0) && HasEmptyCell(row - 1, col))
+            if ((x > 0) && HasEmptyCell(x - 1, y))
             {
                 result.Add(0);
             }
 
             // UP
-            if ((col > 0) && HasEmptyCell(row, col - 1))
+            if ((y > 0) && HasEmptyCell(x, y - 1))
             {
                 result.Add(1);
             }
 
             // UP RIGHT
-            if ((col > 0) && (row < 4) && HasEmptyCell(row + 1, col - 1))
+            if ((y > 0) && (x < 4) && HasEmptyCell(x + 1, y - 1))
             {
                 result.Add(2);
             }
 
             // RIGHT
-            if (row < 4 && HasEmptyCell(row + 1, col))
+            if (x < 4 && HasEmptyCell(x + 1, y))
             {
                 result.Add(3);
             }
 
             // DOWN RIGHT
-            if ((row < 4) && (col < 4) && HasEmptyCell(row + 1, col + 1))
+            if ((x < 4) && (y < 4) && HasEmptyCell(x + 1, y + 1))
             {
                 result.Add(4);
             }
 
             // DOWN
-            if ((col < 4) && HasEmptyCell(row, col + 1))
+            if ((y < 4) && HasEmptyCell(x, y + 1))
             {
                 result.Add(5);
             }
@@ -295,37 +295,37 @@ public class Cell : MonoBehaviour
         else
         {
             // LEFT
-            if (HasEmptyCell(row - 1, col))
+            if (HasEmptyCell(x - 1, y))
             {
                 result.Add(0);
             }
 
             // UP LEFT
-            if ((row > 0) && (col > 0) && HasEmptyCell(row - 1, col - 1))
+            if ((x > 0) && (y > 0) && HasEmptyCell(x - 1, y - 1))
             {
                 result.Add(1);
             }
 
             // UP 
-            if ((col > 0) && HasEmptyCell(row, col - 1))
+            if ((y > 0) && HasEmptyCell(x, y - 1))
             {
                 result.Add(2);
             }
 
             // RIGHT
-            if ((row < 5) && HasEmptyCell(row + 1, col))
+            if ((x < 5) && HasEmptyCell(x + 1, y))
             {
                 result.Add(3);
             }
 
             // DOWN
-            if ((col < 4) && HasEmptyCell(row, col + 1))
+            if ((y < 4) && HasEmptyCell(x, y + 1))
             {
                 result.Add(4);
             }
 
             // DOWN LEFT
-            if ((row > 0) && (col < 4) && HasEmptyCell(row - 1, col + 1))
+            if ((x > 0) && (y < 4) && HasEmptyCell(x - 1, y + 1))
             {
                 result.Add(5);
             }
