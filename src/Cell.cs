@@ -359,9 +359,7 @@ public class Cell : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        CellLife currentLife = life;
-
-        if(currentLife == CellLife.OFF)
+        if(life == CellLife.OFF)
         {
             GetComponent<SpriteRenderer>().enabled = false;
         }
@@ -374,7 +372,7 @@ public class Cell : MonoBehaviour
         {
             case CellStatus.ATTACKABLE:
             {
-                trigger_GoHornets((int)CellStatus.ATTACKABLE - 1);
+                trigger_GoHornets(0);
                 status = CellStatus.CALLING;
                 break;
             }
