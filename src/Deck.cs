@@ -67,9 +67,9 @@ public class Deck : MonoBehaviour
 
     public void returnCardFromSlotToMasterDeck(int slotNo)
     {
-        Component cardGO = CardsSlot[slotNo];
-        cardGO.transform.parent = MasterDeckGO.transform;
-        cardGO.transform.position = MasterDeckGO.transform.position;
+        Card card = CardsSlot[slotNo];
+        card.transform.parent = MasterDeckGO.transform;
+        card.transform.position = MasterDeckGO.transform.position;
 
         FreeSlot(slotNo);
     }
