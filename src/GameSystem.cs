@@ -31,7 +31,7 @@ public class GameSystem : MonoBehaviour
             return;
         }
 
-        Hornet randomHornet = GetRandomHornets(randomCell);
+        Hornet randomHornet = GetRandomHornet(randomCell);
 
         if (randomHornet != null)
         {
@@ -66,7 +66,7 @@ public class GameSystem : MonoBehaviour
         return options[option];
     }
 
-    public Hornet GetRandomHornets(Cell sourceCell)
+    public Hornet GetRandomHornet(Cell sourceCell)
     {
         var hornets = sourceCell.GetTriggerableHornets();
         if (hornets.Count > 0)
